@@ -14,7 +14,7 @@ namespace BusinessObjects
 	{
 		#region Member Variables
 
-		private ArrayList m_arrErrors;
+		private ArrayList m_arrErrors = new ArrayList();
 		protected Database m_DB;
 		protected SqlDataAdapter m_DA;
 		protected SqlCommandBuilder m_CB;

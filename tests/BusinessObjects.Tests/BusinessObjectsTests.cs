@@ -61,6 +61,7 @@ namespace BusinessObjects.Tests
 		public void KeepsPeople()
 		{
 			Person person = new Person();
+			person.Save();
 			Fill(person, ValidPerson);
 			person.Save();
 			object ID = Query("SELECT pkPersonID FROM tblPeople WHERE LastName = 'Hopper'");
