@@ -51,8 +51,8 @@ namespace BusinessObjects
 			{
 				// Need to determine if the strings are empty because a NULL
 				// may be provided.
-				if ((Information.IsDBNull(dr["CompanyName"]) ^ isBlank) && 
-					(Information.IsDBNull(dr["LastName"]) ^ isBlank) && 
+				if ((Information.IsDBNull(dr["CompanyName"]) ^ isBlank) || 
+					(Information.IsDBNull(dr["LastName"]) ^ isBlank) || 
 					(Information.IsDBNull(dr["FirstName"]) ^ isBlank))
 						if(Convert.ToBoolean((Convert.ToString(dr["CompanyName"]) == "") & 
 								(Convert.ToString(dr["LastName"]) == "") & 

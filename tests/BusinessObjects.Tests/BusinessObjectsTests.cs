@@ -120,6 +120,7 @@ namespace BusinessObjects.Tests
 			string strNoName = "You must provide the company name, the person's first or last name.";
 			Assert.Equal(strNoName, Assert.Single(Fill(new Person(), new object[0])));
 			Assert.Equal(strNoName, Assert.Single(Fill(new Person(), new object[0], "CompanyName", "", "FirstName", "", "LastName", "")));
+			Assert.Equal(strNoName, Assert.Single(Fill(new Person(), new object[0], "FirstName", "", "LastName", "")));
 			Assert.Equal("Web page address must be less than 120 characters long.", Assert.Single(Fill(new Person(), ValidPerson, "WebPage", TooLong + TooLong)));
 			Assert.Empty(Fill(new Person(), new object[0], "CompanyName", "", "FirstName", "", "LastName", "Hopper"));
 		}
