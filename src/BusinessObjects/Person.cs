@@ -39,8 +39,6 @@ namespace BusinessObjects
 
 		private void ValidateRow(DataRow dr)
 		{
-			bool isBlank = true;
-
 			// CompanyName OR
 			// FirstName and Last Name CANNOT be empty.
 			if (Information.IsDBNull(dr["CompanyName"]) &&
@@ -51,12 +49,12 @@ namespace BusinessObjects
 			{
 				// Need to determine if the strings are empty because a NULL
 				// may be provided.
-				if ((Information.IsDBNull(dr["CompanyName"]) ^ isBlank) || 
-					(Information.IsDBNull(dr["LastName"]) ^ isBlank) || 
-					(Information.IsDBNull(dr["FirstName"]) ^ isBlank))
-						if(Convert.ToBoolean((Convert.ToString(dr["CompanyName"]) == "") & 
+				if (!Information.IsDBNull(dr["CompanyName"]) || 
+					!Information.IsDBNull(dr["LastName"]) || 
+					!Information.IsDBNull(dr["FirstName"]))
+						if((Convert.ToString(dr["CompanyName"]) == "") & 
 								(Convert.ToString(dr["LastName"]) == "") & 
-								(Convert.ToString(dr["FirstName"]) == "")))
+								(Convert.ToString(dr["FirstName"]) == ""))
 							this.AddError("You must provide the company name, the person's first or last name.");
 			}
 
