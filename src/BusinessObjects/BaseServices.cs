@@ -84,12 +84,9 @@ namespace BusinessObjects
 
 			if (m_arrErrors.Count > 0)
 			{
-				string strError;
-
 				strMessage.Append(Header);
-				foreach(object items in m_arrErrors)
+				foreach(string strError in m_arrErrors)
 				{
-					strError = (string)items;
 					strMessage.AppendFormat(ItemFormat, strError);
 				}
 				strMessage.Append(Footer); 
