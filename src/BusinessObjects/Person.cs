@@ -49,13 +49,10 @@ namespace BusinessObjects
 			{
 				// Need to determine if the strings are empty because a NULL
 				// may be provided.
-				if (!Information.IsDBNull(dr["CompanyName"]) || 
-					!Information.IsDBNull(dr["LastName"]) || 
-					!Information.IsDBNull(dr["FirstName"]))
-						if((Convert.ToString(dr["CompanyName"]) == "") & 
-								(Convert.ToString(dr["LastName"]) == "") & 
-								(Convert.ToString(dr["FirstName"]) == ""))
-							this.AddError("You must provide the company name, the person's first or last name.");
+				if((Convert.ToString(dr["CompanyName"]) == "") & 
+						(Convert.ToString(dr["LastName"]) == "") & 
+						(Convert.ToString(dr["FirstName"]) == ""))
+					this.AddError("You must provide the company name, the person's first or last name.");
 			}
 
 
