@@ -61,19 +61,12 @@ namespace BusinessObjects
 
 		protected void AddError(string strInput)
 		{
-			if(m_arrErrors == null)
-				m_arrErrors = new ArrayList();
 			m_arrErrors.Add(strInput);
 		}
 
 		protected void ClearErrors()
 		{
-			if(m_arrErrors == null)
-				m_arrErrors = new ArrayList();
-			else
-			{
-				m_arrErrors.Clear();
-			}
+			m_arrErrors.Clear();
 		}
 
 		public string ValidationError(string Header = "The following errors were detected in your data:\r\n", 
